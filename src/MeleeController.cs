@@ -59,7 +59,7 @@ public class MeleeController : MonoBehaviour {
         if (swinger.IsSwinging()) { return; }
         // An unknown name gives a null swing passed straight to the swinger.
         MeleeSwing s = this.swings.Find(thisone => thisone.Name == name);
-        swinger.Swing(s, allowInterrupt: false);
+        swinger.Swing(s, loop: false);
         this.swingTrigger = false;
         this.swingTriggerName = string.Empty;
         iTween.Stab(gameObject, iTween.Hash(  "audioclip", SwingClip,

@@ -40,6 +40,7 @@ public class MonsterStatus : MonoBehaviour {
 
 	public void Die() {
 		dead = true;
+		Destroy(gameObject);
 	}
 
 	public void Stun(float t, Vector2 direction) {
@@ -53,6 +54,13 @@ public class MonsterStatus : MonoBehaviour {
 				"time", t,
 				"easetype",
 				iTween.EaseType.easeOutBack));
+
+		// The stun tint lasts as long as the stun.
+		StunController stunCtrl = GetComponent<StunController>();
+		if (stunCtrl != null) {
+			stunCtrl.StartStun();
+			stunCtrl.Invoke("EndStun", t);
+		}
 	}
 
 	public void TakeDamage(int dmg) {
@@ -72,7 +80,7 @@ public class MonsterStatus : MonoBehaviour {
 			DamageJuiceDropper.StartDropping();
 		}
 
-		// Health may go below zero. Die only sets the flag.
+		// Health may go below zero. Die removes the monster.
 		if (Health <= 0) {
 			Die();
 		}

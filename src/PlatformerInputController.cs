@@ -9,8 +9,14 @@ public class PlatformerInputController : MonoBehaviour {
     }
 
     void Update() {
-        // Horizontal input is always zero, so this component never steers the player sideways.
-        this.moveCtrl.MoveInput = new Vector2(0f, 0f);
+        // Right beats left when both are held, so horizontal input is -1, 0 or 1.
+        float horiz = 0f;
+        if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow)) {
+            horiz = 1f;
+        } else if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow)) {
+            horiz = -1f;
+        }
+        this.moveCtrl.MoveInput = new Vector2(horiz, 0f);
 
         // JumpTriggered is only set here, never cleared; the movement controller must consume it.
         if (Input.GetKeyDown(KeyCode.J) || Input.GetKeyDown(KeyCode.W)) {
