@@ -61,7 +61,9 @@ public static class Program
                 Engine.Frames(int.Parse(w[1]));
                 break;
             case "status":
-                GameObject.Find("Player").GetComponent<StatusControlRouter>().AddStatus(w[1], Number(w[2]));
+                StatusControlRouter router = GameObject.Find("Player").GetComponent<StatusControlRouter>();
+                if (router != null) router.AddStatus(w[1], Number(w[2]));
+                else Console.WriteLine("  this player has no status router");
                 break;
             case "quit":
                 Application.Quit();
@@ -107,8 +109,9 @@ public static class Program
         }
         GameObject d = GameObject.Find("Dummy"), b = GameObject.Find("Ball");
         if (d != null) r.AppendFormat("  dummy {0} health {1}\n", d.transform.position, d.GetComponent<StatusBasic>().Health);
-        r.AppendFormat("  ball {0} velocity {1}  blocks {2}  time scale {3:F2}\n", b.transform.position,
-            b.GetComponent<Rigidbody2D>().velocity, Object.FindObjectsOfType<BlockController>().Length, Time.timeScale);
+        r.AppendFormat("  ball {0} velocity {1}  time scale {2:F2}  sounds {3}\n", b.transform.position, b.GetComponent<Rigidbody2D>().velocity,
+            Time.timeScale, string.Join(" ", b.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name)));
+        r.AppendFormat("  blocks {0}\n", string.Join(" ", Object.FindObjectsOfType<BlockController>().Select(k => k.name + ":" + k.hitsRemaining)));
         r.AppendFormat("  camera x {0:F2}  background x {1:F2}\n", GameObject.Find("Main Camera").transform.position.x,
             GameObject.Find("Background").transform.position.x);
         return r.ToString();

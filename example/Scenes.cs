@@ -348,15 +348,15 @@ public static class Scenes
         }
 
         Solid("Ground", 0f, -4f, 40f, 1f, GroundLayer);
-        Solid("Platform", -6f, -1f, 3f, 0.5f, GroundLayer);
+        Solid("Platform", -4.6f, -1f, 3f, 0.5f, GroundLayer);
         Solid("WallLeft", -8.2f, 0f, 1f, 12f, GroundLayer);
         Solid("WallRight", 11.5f, 0f, 1f, 12f, GroundLayer);
-        TestBox("Goal", -7.4f, -3.25f, true);
+        TestBox("Goal", -7.2f, -3.25f, true);
 
         GameObject player = GameObject.Find("Player");
         if (player == null)
         {
-            GameObject proto = Actor("Player", -3f, PlayerLayer, 5, 4);
+            GameObject proto = Actor("Player", -2.5f, PlayerLayer, 5, 4);
             proto.tag = "Player";
             proto.AddComponent<PlatformerInputController>();
             proto.AddComponent<MeleeInputController>();
@@ -377,7 +377,7 @@ public static class Scenes
             new AIMove { weight = 1f, time = 0.3f, ScanLayers = 1 << PlayerLayer, ScanStart = new Vector2(0.3f, 0f), ScanEnd = new Vector2(3f, 0f), Move = 1, Swing = "" } };
         Place(enemy);
 
-        GameObject dummy = Make("Dummy", -1.2f, -2.9f);
+        GameObject dummy = Make("Dummy", -0.8f, -2.9f);
         dummy.layer = EnemyLayer;
         Body(dummy, 3f);
         Box(dummy, 0.6f, 1.2f);

@@ -105,7 +105,7 @@ public class iTween : MonoBehaviour
         return (float)(Shared.NextDouble() * 2.0 - 1.0);
     }
 
-    static readonly System.Random Shared = new System.Random();
+    static readonly System.Random Shared = new System.Random(0);
 
     void Finish(bool complete)
     {
