@@ -71,8 +71,8 @@ public class iTween : MonoBehaviour
         Vector3 amount = (Vector3)args["amount"];
         if (kind == "punch")
         {
-            // Out by the whole amount at once, then a swing back that dies away to nothing.
-            float now = p >= 1f ? 0f : (1f - p) * Mathf.Cos(3f * Mathf.PI * p);
+            // Out by the whole amount at once, then easing back to nothing.
+            float now = (1f - p) * (1f - p);
             transform.localScale += amount * (now - done);
             done = now;
         }
