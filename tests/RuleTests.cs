@@ -205,6 +205,19 @@ public class RuleTests
     }
 
     [Fact]
+    public void ABlockWithABoostPushesTheBallThatHitsIt()
+    {
+        GameController gc = Platformer();
+        Transform multi = (Transform)Object.Instantiate(All<BlockLayer>()[0].Quads[0].BlockPrefabs[2]);
+        multi.position = new Vector3(2f, -2.8f);
+        gc.EndLevelWithResult(false);
+        Put("Ball", 1.5f, -3.3f);
+        Get<Rigidbody2D>("Ball").velocity = new Vector2(6f, 0f);
+        Run("wait 6");
+        Assert.True(Get<Rigidbody2D>("Ball").velocity.x < -2f);
+    }
+
+    [Fact]
     public void TheBallIgnoresQuickRehitsKeepsItsMinimumSpeedOnlyWhileTheGameRunsAndResetsOutOfBounds()
     {
         GameController gc = Platformer();
