@@ -38,11 +38,15 @@ public static class Scenes
         return c;
     }
 
-    static Rigidbody2D Body(GameObject go, float drag = 0f)
+    // A moving body on a layer: a rigidbody, a box of that size and placeholder art.
+    static GameObject Mover(string name, float x, float y, int layer, float w, float h)
     {
-        Rigidbody2D r = go.AddComponent<Rigidbody2D>();
-        r.drag = drag;
-        return r;
+        GameObject go = Make(name, x, y);
+        go.layer = layer;
+        go.AddComponent<Rigidbody2D>();
+        Box(go, w, h);
+        Art(go);
+        return go;
     }
 
     static SpriteRenderer Art(GameObject go)
@@ -124,7 +128,7 @@ public static class Scenes
         Physics2D.IgnoreLayerCollision(ShotLayer, ShotLayer);
 
         GameObject shard = Expiring("Shard", 0.3f);
-        Body(shard);
+        shard.AddComponent<Rigidbody2D>();
         GameObject explosion = Make("Explosion", 0f, 0f);
         Burst burst = explosion.AddComponent<Burst>();
         burst.ShardPrefab = shard.transform;
@@ -134,11 +138,7 @@ public static class Scenes
         burst.Speed = 3f;
         burst.Duration = 0.1f;
 
-        GameObject bullet = Make("Bullet", 0f, 0f);
-        bullet.layer = ShotLayer;
-        Body(bullet);
-        Box(bullet, 0.2f, 0.2f);
-        Art(bullet);
+        GameObject bullet = Mover("Bullet", 0f, 0f, ShotLayer, 0.2f, 0.2f);
         bullet.AddComponent<ProjectileCollision>().ExplosionPrefab = explosion.transform;
         bullet.AddComponent<DestroyTimer>();
         Transform flash = Expiring("MuzzleFlash", 0.05f).transform;
@@ -154,12 +154,8 @@ public static class Scenes
         Art(drop);
 
         // The player, with a pistol and a two-shot automatic secondary.
-        GameObject player = Make("Player", 0f, 0f);
+        GameObject player = Mover("Player", 0f, 0f, PlayerLayer, 0.8f, 0.8f);
         player.tag = "Player";
-        player.layer = PlayerLayer;
-        Body(player);
-        Box(player, 0.8f, 0.8f);
-        Art(player);
         if (ClassicInput)
         {
             player.AddComponent<InputController>();
@@ -185,12 +181,9 @@ public static class Scenes
         Place(player);
 
         // Monsters wander confused, bleed juice when hit and drop their items when they die.
-        GameObject monster = Make("Monster", 0f, 0f);
+        GameObject monster = Mover("Monster", 0f, 0f, EnemyLayer, 0.8f, 0.8f);
         monster.tag = "Monster";
-        monster.layer = EnemyLayer;
-        Body(monster);
-        Box(monster, 0.8f, 0.8f);
-        Art(monster).color = new Color(0.5f, 0.5f, 0.5f);
+        monster.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f);
         monster.AddComponent<BasicMoveController>();
         AutoExecuter auto = monster.AddComponent<AutoExecuter>();
         auto.Executor = monster.AddComponent<ConfusedExecutor>();
@@ -254,11 +247,7 @@ public static class Scenes
     // An actor: body, movement, status, posed feet, torso and a hand that swings "Stab".
     static GameObject Actor(string name, float x, int layer, int health, int speed)
     {
-        GameObject actor = Make(name, x, -2.9f);
-        actor.layer = layer;
-        Body(actor);
-        Box(actor, 0.6f, 1.2f);
-        Art(actor);
+        GameObject actor = Mover(name, x, -2.9f, layer, 0.6f, 1.2f);
         PlatformerMovementController move = actor.AddComponent<PlatformerMovementController>();
         move.WalkOnLayers = (1 << GroundLayer) | (1 << BlocksLayer);
         move.JumpClip = Clip("Jump");
@@ -334,7 +323,7 @@ public static class Scenes
             GameObject overlay = new GameObject("Overlay");
             overlay.transform.parent = ball.transform;
             Art(overlay).enabled = false;
-            Body(ball);
+            ball.AddComponent<Rigidbody2D>();
             Box(ball, 0.4f, 0.4f);
             Art(ball);
             ball.AddComponent<HurtBox>();
@@ -377,11 +366,8 @@ public static class Scenes
             new AIMove { weight = 1f, time = 0.3f, ScanLayers = 1 << PlayerLayer, ScanStart = new Vector2(0.3f, 0f), ScanEnd = new Vector2(3f, 0f), Move = 1, Swing = "" } };
         Place(enemy);
 
-        GameObject dummy = Make("Dummy", -0.8f, -2.9f);
-        dummy.layer = EnemyLayer;
-        Body(dummy, 3f);
-        Box(dummy, 0.6f, 1.2f);
-        Art(dummy);
+        GameObject dummy = Mover("Dummy", -0.8f, -2.9f, EnemyLayer, 0.6f, 1.2f);
+        dummy.GetComponent<Rigidbody2D>().drag = 3f;
         dummy.AddComponent<HurtBox>();
         dummy.AddComponent<StatusBasic>().Health = 3;
         Place(dummy);

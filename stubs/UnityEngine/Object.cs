@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): objects, game objects, components and transforms,
 // written from what the scripts, stubs/iTween.cs and the example call.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
