@@ -85,10 +85,10 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
-            else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+            ignoredLayers.Add((layer1, layer2));
+            ignoredLayers.Add((layer2, layer1));
         }
 
         internal static void Reset()
@@ -136,6 +136,7 @@ namespace UnityEngine
 
             List<Collider2D> all = new List<Collider2D>(Object.FindObjectsOfType<Collider2D>());
             all.RemoveAll(c => !c.enabled);
+            Rigidbody2D[] bodies = all.ConvertAll(c => c.Body).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             List<Action> messages = new List<Action>();
             for (int i = 0; i < all.Count; i++)
@@ -143,8 +144,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.Body, rb = b.Body;
-                    if ((ra == null && rb == null) || ra == rb) continue;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
+                    if (ra == rb) continue;
                     if (ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (!Solve(a, b, ra, rb)) continue;
                     now.Add((a, b));
