@@ -51,12 +51,14 @@ public class AIController : MonoBehaviour {
 
     public bool ScanHits(AIMove m) {
         Vector2 myLoc = transform.position;
-        Debug.DrawLine(myLoc + m.ScanStart * moveCtrl.Facing, 
-                       myLoc + m.ScanEnd * moveCtrl.Facing,
+        // Facing mirrors the scan segment's x, so ScanStart and ScanEnd are authored for facing right.
+        Vector2 start = new Vector2(m.ScanStart.x * moveCtrl.Facing, m.ScanStart.y);
+        Vector2 end = new Vector2(m.ScanEnd.x * moveCtrl.Facing, m.ScanEnd.y);
+        Debug.DrawLine(myLoc + start, 
+                       myLoc + end,
                        Color.red);
-        // Facing mirrors the scan segment, so ScanStart and ScanEnd are authored for facing right.
-        RaycastHit2D hit = Physics2D.Raycast(myLoc + m.ScanStart * moveCtrl.Facing,
-                                             ((m.ScanEnd - m.ScanStart) * moveCtrl.Facing).normalized,
+        RaycastHit2D hit = Physics2D.Raycast(myLoc + start,
+                                             (end - start).normalized,
                                              (m.ScanEnd - m.ScanStart).magnitude,
                                              m.ScanLayers);
         return hit.transform != null;

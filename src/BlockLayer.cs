@@ -37,8 +37,8 @@ public class BlockLayer : MonoBehaviour {
         GameObject t = GameObject.Find("Ball");
         Rigidbody2D r = t.GetComponent<Rigidbody2D>();
         // Drag drops by 0.025 each level, so the ball slows less: 0.75 at level 1, 0.5 at level
-        // 11, zero at level 31 and negative beyond.
-        r.drag = 0.75f - Mathf.Min(6f, 0.025f * (gc.LevelNum - 1));
+        // 11, zero at level 31 and beyond.
+        r.drag = 0.75f - Mathf.Min(0.75f, 0.025f * (gc.LevelNum - 1));
 
         // A quad of four concrete prefabs, used in place of a random quad.
         this.concreteQuad = new BlockQuad();

@@ -8,7 +8,7 @@ public class HitBox : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter2D(Collider2D col) {
         HurtBox box = col.gameObject.GetComponent<HurtBox>();
-        if (box != null) {
+        if (box != null && box.Stat != null) {
             box.Stat.TakeDamage(this.Damage, transform);
         }
     }

@@ -12,7 +12,8 @@ public class JuiceDropper : MonoBehaviour
 	public Vector2 PositionDelta;
 	public Vector2 PositionOffset;
 
-	private float startTime;
+	// No drops until StartDropping sets this.
+	private float startTime = float.NegativeInfinity;
 	private float lastDropTime;
 
 	private GameController gc;

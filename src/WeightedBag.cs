@@ -15,12 +15,15 @@ using System.Collections.Generic;
 /// <returns> Returns one element of the sequence randomly selected by weight.</returns>
 public class WeightedBag  
 {
+    // One generator for every pick, so picks in quick succession draw apart.
+    static readonly System.Random rand = new System.Random();
+
     public static T RandomElementByWeight<T>(IEnumerable<T> sequence, Func<T, float> weightSelector)
     {
         // The sequence is enumerated twice, so it must yield the same items each time.
         float totalWeight = sequence.Sum(weightSelector);
         // The weight we are after...
-        float itemWeightIndex = (float)new System.Random().NextDouble() * totalWeight;
+        float itemWeightIndex = (float)rand.NextDouble() * totalWeight;
         float currentWeightIndex = 0;
 
         foreach (var weightedItem in sequence.Select(weightedItem => new { Value = weightedItem, Weight = weightSelector(weightedItem) }))

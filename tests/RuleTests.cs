@@ -156,6 +156,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void AScanFacingLeftMirrorsOnlyItsXSoARaisedScanStillLooksAhead()
+    {
+        Platformer();
+        Get<AIController>("Enemy").enabled = false;
+        Get<AINavigator>("Enemy").enabled = false;
+        Get<PlatformerMovementController>("Enemy").MoveInput = new Vector2(-1f, 0f);
+        Run("wait 2");
+        Assert.Equal(-1, Get<PlatformerMovementController>("Enemy").Facing);
+        AIMove raised = new AIMove { ScanLayers = 1 << Scenes.PlayerLayer, ScanStart = new Vector2(0.3f, 1f), ScanEnd = new Vector2(3f, 1f) };
+        Vector3 enemy = Pos("Enemy");
+        Put("Player", enemy.x - 1.5f, enemy.y + 1f);
+        Assert.True(Get<AIController>("Enemy").ScanHits(raised));
+        Put("Player", enemy.x - 1.5f, enemy.y - 1f);
+        Assert.False(Get<AIController>("Enemy").ScanHits(raised));
+    }
+
+    [Fact]
     public void WeightedBagDrawsByWeight()
     {
         string[] items = { "A", "B", "C" };
