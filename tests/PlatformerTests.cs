@@ -26,7 +26,7 @@ public class PlatformerTests
         Assert.True(landed());
     }
 
-    static void StillEnemy()
+    internal static void StillEnemy()
     {
         Get<AIController>("Enemy").enabled = false;
         Get<AINavigator>("Enemy").enabled = false;

@@ -159,8 +159,7 @@ public class RuleTests
     public void AScanFacingLeftMirrorsOnlyItsXSoARaisedScanStillLooksAhead()
     {
         Platformer();
-        Get<AIController>("Enemy").enabled = false;
-        Get<AINavigator>("Enemy").enabled = false;
+        PlatformerTests.StillEnemy();
         Get<PlatformerMovementController>("Enemy").MoveInput = new Vector2(-1f, 0f);
         Run("wait 2");
         Assert.Equal(-1, Get<PlatformerMovementController>("Enemy").Facing);
