@@ -186,7 +186,6 @@ public class BallStatus : MonoBehaviour, IStatus {
     private void ApplyBoost() {
         // Several boosts queued before the Invoke fires add together and apply once.
         if (boost == Vector2.zero) { return; }
-        Vector2 oldHeading = r2.velocity;
         Vector2 forceNeeded = boost * r2.mass / Time.fixedDeltaTime;
         r2.AddForce(forceNeeded);
         Debug.Log(name + " applied boost " + boost + " at vel " + r2.velocity);

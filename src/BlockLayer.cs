@@ -190,8 +190,7 @@ public class BlockLayer : MonoBehaviour {
 
     // one called per block
     private void PlaceBlock(int layer, int quadIdx, int blockIdx, Transform prefab) {
-        Transform pref = prefab;
-        Transform b = (Transform)Instantiate(pref);
+        Transform b = (Transform)Instantiate(prefab);
 
         // Each layer moves two spaces left; blocks 2 and 3 sit one more space left. Layer 1, block
         // 2 gives 10.25 - 1 - 0.5 = 8.75.

@@ -171,7 +171,6 @@ public class GunSubController : MonoBehaviour
 	private void EnterState(WState newState)
 	{
 
-		WState oldState = state;
 		state = newState;
 		
 		switch (newState)

@@ -41,7 +41,7 @@ public class JuiceLifeCycle : MonoBehaviour
 		// Moves only for MoveTime, then rests until LifeSpan ends.
 		if (Time.time - startTime < MoveTime)
 		{
-			transform.position = transform.position + (Vector3)MoveVector*Time.fixedDeltaTime *1;
+			transform.position = transform.position + (Vector3)MoveVector*Time.fixedDeltaTime;
 		}
 	}
 }

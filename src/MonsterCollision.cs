@@ -18,7 +18,7 @@ public class MonsterCollision : MonoBehaviour {
         // carry PlayerStatus.
         if (coll.gameObject.tag == "Player") {
             PlayerStatus ps = 
-                (PlayerStatus) coll.gameObject.GetComponent<PlayerStatus>();
+                coll.gameObject.GetComponent<PlayerStatus>();
             ps.TakeDamage(DamageDealt);
         }
 	}

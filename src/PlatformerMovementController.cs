@@ -349,9 +349,6 @@ public class PlatformerMovementController : MonoBehaviour
 
     void ApplyStunFly()
     {
-        // flipDir is computed but not used.
-        int flipDir = ((StunnedUntil - Time.time) / FullStunTime < 0.5f) ? 1 : -1;
-
         // Launch velocity is 0.65 of (JumpVelocity times StunDir, half JumpVelocity), e.g. (3.9,
         // 1.95) for the default 6 and dir 1.
         Vector2 goalVel = new Vector2(JumpVelocity * StunDir, 0.5f * JumpVelocity) * 0.65f;
@@ -383,7 +380,6 @@ public class PlatformerMovementController : MonoBehaviour
     bool IsGrounded()
     {
         // 1 raycast in the middle, 2 more on the sides.
-        float adj = 0.66f;
         float vert = 0.80f;
         Vector2 ctr = c2.bounds.center;
         Vector2 left = ctr + new Vector2(-c2.bounds.extents.x, 0.0f);

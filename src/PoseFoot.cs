@@ -37,7 +37,6 @@ public class PoseFoot : MonoBehaviour
                     Time.time - poser.FootCycleStart + 0.5f * FootNum * StrideTime,
                     StrideTime) / StrideTime;
 
-                float rotZ;
                 float footX;
                 float footY = 0;
                 if (RAWfootPos <= 0.5f)

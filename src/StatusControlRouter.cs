@@ -20,7 +20,6 @@ public class StatusControlRouter : AbstractControlExecutor
 		// Controllers of active statuses are tried in StatusControllers order, with
 		// DefaultExecutors last.
 		var priorityOrder = activeControllers.Select(c => c.Executors).Concat(new [] {DefaultExecutors});
-		int i = 0;
 
 		foreach(var executors in priorityOrder)
 		{
@@ -40,7 +39,6 @@ public class StatusControlRouter : AbstractControlExecutor
 			{
 				return true;
 			}
-			i++;
 
 		}
 
