@@ -40,7 +40,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P1_KeysWalkFacingTheWayAndAWalkingJumpRisesHigher()
+    public void KeysWalkFacingTheWayAndAWalkingJumpRisesHigher()
     {
         Platformer();
         PlatformerMovementController mc = Get<PlatformerMovementController>("Player");
@@ -60,7 +60,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P2_KSwingsStabWhoseHitBoxIsOnOnlyInTheHittingMotion()
+    public void KSwingsStabWhoseHitBoxIsOnOnlyInTheHittingMotion()
     {
         Platformer();
         StatusBasic dummy = Get<StatusBasic>("Dummy");
@@ -77,7 +77,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P3_HitsStunAndAThirdQuickHitFliesThenLaysTheActorProne()
+    public void HitsStunAndAThirdQuickHitFliesThenLaysTheActorProne()
     {
         Platformer();
         StillEnemy();
@@ -101,7 +101,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P4_TheEnemyPatrolsAndSwingsAtThePlayerItFinds()
+    public void TheEnemyPatrolsAndSwingsAtThePlayerItFinds()
     {
         Platformer();
         Run("wait 120");
@@ -112,7 +112,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P5_PosesFollowTheMovementState()
+    public void PosesFollowTheMovementState()
     {
         Platformer();
         Transform player = GameObject.Find("Player").transform;
@@ -131,7 +131,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P6_TheCameraFollowsThePlayerAndTheBackgroundTrailsIt()
+    public void TheCameraFollowsThePlayerAndTheBackgroundTrailsIt()
     {
         Platformer();
         Run("hold D 30");
@@ -141,7 +141,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void P7_ThePlayerKeepsAcrossLevelLoadsWithItsInitialValues()
+    public void ThePlayerKeepsAcrossLevelLoadsWithItsInitialValues()
     {
         GameController gc = Platformer();
         ActorStatus player = Get<ActorStatus>("Player");
@@ -157,7 +157,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void B1_ARacketHitFreezesThenLaunchesTheBallForward()
+    public void ARacketHitFreezesThenLaunchesTheBallForward()
     {
         GameController gc = Platformer();
         NextLevel(gc);
@@ -177,7 +177,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void B2_BlocksCountBallContactsAndBreak()
+    public void BlocksCountBallContactsAndBreak()
     {
         Platformer();
         BlockLayer layer = All<BlockLayer>()[0];
@@ -199,7 +199,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void B3_BlocksAreLaidOutByLevelAndSetTheBallsDrag()
+    public void BlocksAreLaidOutByLevelAndSetTheBallsDrag()
     {
         GameController gc = Platformer();
         Assert.Equal(2, Layers());
@@ -219,7 +219,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void B4_AWallPlaysTheSmallOrBigBounce()
+    public void AWallPlaysTheSmallOrBigBounce()
     {
         Platformer();
         AudioSource sound = GameObject.Find("Ball").GetComponents<AudioSource>()[0];
@@ -236,7 +236,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void B5_AWinCountsTheLevelUpAndTheNextOneRunsUntilQuit()
+    public void AWinCountsTheLevelUpAndTheNextOneRunsUntilQuit()
     {
         GameController gc = Platformer();
         Put("Player", -6.3f, -2.9f);

@@ -14,7 +14,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S1_KeysWalkThePlayerFromWhereItStandsAndItStopsOnRelease()
+    public void KeysWalkThePlayerFromWhereItStandsAndItStopsOnRelease()
     {
         Shooter();
         Run("hold D 30");
@@ -26,7 +26,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S2_ClicksFireTowardsTheAimFromTheFirePointAndAnEmptyMagReloads()
+    public void ClicksFireTowardsTheAimFromTheFirePointAndAnEmptyMagReloads()
     {
         Shooter();
         GunSubController gun = Get<GunSubController>("Player");
@@ -52,7 +52,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S3_AHitHurtsAndKnocksTheMonsterBurstsShakesAndRemovesTheShot()
+    public void AHitHurtsAndKnocksTheMonsterBurstsShakesAndRemovesTheShot()
     {
         Shooter();
         MonsterStatus m = StillMonsterAt(2f, 0f);
@@ -68,7 +68,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S4_AMonsterAtZeroHealthIsRemovedAndDropsItsItems()
+    public void AMonsterAtZeroHealthIsRemovedAndDropsItsItems()
     {
         Shooter();
         MonsterStatus m = StillMonsterAt(2f, 0f);
@@ -79,7 +79,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S5_MonstersWanderAtSixtyPercentSpeedFacingTheirWay()
+    public void MonstersWanderAtSixtyPercentSpeedFacingTheirWay()
     {
         Shooter();
         MonsterStatus m = All<MonsterStatus>()[0];
@@ -92,7 +92,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S6_AStatusTakesOverTheControlsUntilItLapses()
+    public void AStatusTakesOverTheControlsUntilItLapses()
     {
         Shooter();
         Run("status Confused 1", "hold D 20");
@@ -104,7 +104,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S7_MonsterContactHurtsThePlayerAndAtZeroTheLevelIsLost()
+    public void MonsterContactHurtsThePlayerAndAtZeroTheLevelIsLost()
     {
         GameController gc = Shooter();
         PlayerStatus ps = Get<PlayerStatus>("Player");
@@ -121,7 +121,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S8_TheSpawnerSpawnsFromItsPoolNoSoonerThanItsDelay()
+    public void TheSpawnerSpawnsFromItsPoolNoSoonerThanItsDelay()
     {
         Shooter();
         Run("wait 55");
@@ -132,7 +132,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S9_ClassicInputWalksAndFiresWhereTheMouseIs()
+    public void ClassicInputWalksAndFiresWhereTheMouseIs()
     {
         Shooter(classic: true);
         Run("hold D 30");
@@ -144,7 +144,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S10_AStunTintsTheMonsterWhiteUntilItEnds()
+    public void AStunTintsTheMonsterWhiteUntilItEnds()
     {
         Shooter();
         MonsterStatus m = All<MonsterStatus>()[0];
@@ -157,7 +157,7 @@ public class ShooterTests
     }
 
     [Fact]
-    public void S11_LevelBoxesEndTheLevelWithTheirResult()
+    public void LevelBoxesEndTheLevelWithTheirResult()
     {
         GameController gc = Shooter();
         Put("Player", 6.3f, 3.6f);
