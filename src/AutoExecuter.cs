@@ -39,7 +39,7 @@ public class AutoExecuter : MonoBehaviour
 		}
 
 		// Passes zero points and no triggers; the executor must produce its own controls.
-		Executor.ExecuteControls(move, new Vector2(0,0), gunsub, GunTransform, new Vector2(0,0), false, false);
+		Executor.ExecuteControls(move, Vector2.zero, gunsub, GunTransform, Vector2.zero, false, false);
 	}
 
 }

@@ -50,9 +50,9 @@ public class InputExecutor : MonoBehaviour
 	void ProcessInput()
 	{
 		// Handle aim
-		Vector2 mouseScreenPoint = mainCamera.ScreenToWorldPoint(Input.mousePosition);
+		Vector2 mouseWorldPoint = mainCamera.ScreenToWorldPoint(Input.mousePosition);
 
-		ctrAim = mouseScreenPoint;
+		ctrAim = mouseWorldPoint;
 
 		float xMove = 0;
 		float yMove = 0;

@@ -21,10 +21,10 @@ public class JuiceLifeCycle : MonoBehaviour
 		startTime = Time.time;
 
 		// Each axis gains a random value in [0.5*S, 1.5*S), e.g. Splatter.x 2 adds 1 to 3.
-		Vector2 splatterTime = new Vector2((float)(gc.rand.NextDouble()*Splatter.x + 0.5f*Splatter.x),
+		Vector2 splatterMove = new Vector2((float)(gc.rand.NextDouble()*Splatter.x + 0.5f*Splatter.x),
 										   (float)(gc.rand.NextDouble()*Splatter.y + 0.5f*Splatter.y));
 
-		MoveVector = MoveVector + splatterTime;
+		MoveVector = MoveVector + splatterMove;
 
 	}
 	
